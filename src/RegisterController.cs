@@ -383,13 +383,13 @@ namespace UnitedUI
         }
 
         /// <summary>
-        /// Builds the count of registers captured in the constructor, then every address in the
-        /// map. If SetVals has added registers, more addresses follow than the count states. For
-        /// example, a map holding only 02 and 03 gives "020203".
+        /// Builds the count of registers in the map, then every address in the map, so registers
+        /// that SetVals has added are counted too. For example, a map holding only 02 and 03 gives
+        /// "020203".
         /// </summary>
         public string GetReadStr()
         {
-            string data = string.Format("{0:X2}",m_iTotalRegCnt);
+            string data = string.Format("{0:X2}",m_dicReg.Count);
             foreach (KeyValuePair<string, ADLib.SingleRegister> reg in m_dicReg)
             {
                 data += reg.Value.Addr;

@@ -122,6 +122,12 @@ namespace UnitedUI.Tests
         public void ReadCommandListsEveryRegister()
         {
             Assert.StartsWith("3F02030405", Login(Define.LoginIds.Customer).GetReadStr());
+
+            RegisterController admin = Login(Define.LoginIds.Admin);
+            admin.SetVals(1, "6012");
+            string read = admin.GetReadStr();
+            Assert.StartsWith("40", read);
+            Assert.EndsWith("60", read);
         }
     }
 }
