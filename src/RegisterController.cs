@@ -21,7 +21,8 @@ namespace UnitedUI
         public string OneByteVal { get; set; }
 
         /// <summary>
-        /// GetRegCntForCustomer subtracts this from the total for non-admin logins.
+        /// The preserved registers, counted at the end of the constructor. GetRegCntForCustomer
+        /// subtracts this from the total for non-admin logins.
         /// </summary>
         private int m_iAdminRegCnt;
         /// <summary>
@@ -175,6 +176,7 @@ namespace UnitedUI
             // KeyNotFoundException.
             SetBitEnabled();
             m_iTotalRegCnt = m_dicReg.Count;
+            m_iAdminRegCnt = m_dicReg.Values.Count(reg => reg.IsPreserve);
         }
 
         /// <summary>
@@ -223,7 +225,7 @@ namespace UnitedUI
         }
 
         /// <summary>
-        /// Admins count every register; other logins count the total minus m_iAdminRegCnt.
+        /// Admins count every register; other logins count the total minus the preserved ones.
         /// </summary>
         public int GetRegCntForCustomer()
         {

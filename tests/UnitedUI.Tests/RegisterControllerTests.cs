@@ -36,9 +36,9 @@ namespace UnitedUI.Tests
         }
 
         [Fact]
-        public void RegisterCountIsTheSameForEitherLogin()
+        public void RegisterCountLeavesOutPreservedRegistersForCustomers()
         {
-            Assert.Equal(63, Login(Define.LoginIds.Customer).GetRegCntForCustomer());
+            Assert.Equal(31, Login(Define.LoginIds.Customer).GetRegCntForCustomer());
             Assert.Equal(63, Login(Define.LoginIds.Admin).GetRegCntForCustomer());
         }
 
